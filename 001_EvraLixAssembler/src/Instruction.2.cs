@@ -88,6 +88,16 @@ namespace EvraLix.Assembler
 			string GetCharValue();
 		}
 
+		///<summary>受け付けるオペランドの組み合わせ（Checker.Checkが is で判定する）</summary>
+		internal interface INONE {}
+		internal interface IADR {}
+		internal interface IGR {}
+		internal interface IGR_GR {}
+		internal interface IGR_ADR {}
+		internal interface IGR_ADR_XR {}
+		internal interface IADR_XR {}
+		internal interface ILABEL_LABEL {}
+
 	//命令の種類
 	public enum InstType {
 		/// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace EvraLix.Assembler
+namespace EvraLix.Assembler.LA_Word_Pairs
 {
 	/// <summary>
 	/// The opcode pattern is six bits; WordInstruction copies element 0 into word bit 13 and

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace EvraLix.Assembler
+namespace EvraLix.Assembler.LA_Word_Pairs
 {
 	/// <summary>
 	/// PUSH, CALL and SVC declare the same ADR and ADR, XR operand forms as the jumps.

@@ -1,6 +1,6 @@
 using System;
 
-namespace EvraLix.Assembler
+namespace EvraLix.Assembler.LA_Word_Pairs
 {
     // Standard_Instructionクラス
     internal abstract class Standard_Instruction : Instruction

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using EvraLix.Assembler.LA_Word_Pairs;
 
 namespace EvraLix.Assembler
 {

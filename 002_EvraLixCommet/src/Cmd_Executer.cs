@@ -198,7 +198,7 @@ namespace EvraLix.Commet
 			// Sign is set only for a nonzero result, and Zero and Sign are never both true here.
 			if(commet.GR[gr].GetValue() == 0)		//unsignedになったのでここはGetValueで
 				commet.Zero = true;
-			else if(commet.GR[gr].get_Bit(15))
+			else if(commet.GR[gr][15])
 				commet.Sign = true;
 		}
 
@@ -248,7 +248,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetSignedValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 
 			// For example 32767 + 1 = 32768 is out of range, so OF is set.
@@ -279,7 +279,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 			// For example 65535 + 1 = 65536 sets OF.
 			if(commet.GR[gr].GetValue() < 0 || gv + sv > 65535)
@@ -308,7 +308,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetSignedValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 
 			if(gv - sv > 32767 || gv - sv < -32768)
@@ -338,7 +338,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 			// A negative difference is overflow here, for example 0 - 1.
 			if(commet.GR[gr].GetValue() < 0 || gv - sv < 0)
@@ -367,7 +367,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 
 		}
@@ -394,7 +394,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 		}
 
@@ -420,7 +420,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 		}
 
@@ -509,7 +509,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetSignedValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 
 			commet.OF = frag;
@@ -544,7 +544,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetSignedValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 
 			commet.OF = frag;
@@ -571,7 +571,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetSignedValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 
 			commet.OF = frag;
@@ -597,7 +597,7 @@ namespace EvraLix.Commet
 
 			if(commet.GR[gr].GetSignedValue() == 0)
 				commet.Zero = true;
-			if(commet.GR[gr].get_Bit(15))
+			if(commet.GR[gr][15])
 				commet.Sign = true;
 
 			commet.OF = frag;

@@ -266,22 +266,29 @@ namespace Ray.ProgramingCS
 		}
 
 		/// <summary>
-		/// Saves the current text, selection, caret and scroll position as an undo entry. The
-		/// scroll state is held in a separate, unparented VScrollBar, so later scrolling does not
-		/// change the saved values.
+		/// Saves the current state as an undo entry.
 		/// </summary>
 		private void Pre_Text_Change()
+		{
+			rollBackString.Add(Current_State());
+			if(rollBackString.Count > 100)
+			{
+				rollBackString.RemoveAt(0);
+			}
+		}
+
+		/// <summary>
+		/// The current text, selection, caret and scroll position. The scroll state is held in a
+		/// separate, unparented VScrollBar, so later scrolling does not change the saved values.
+		/// </summary>
+		private Text_State Current_State()
 		{
 			VScrollBar vs2	= new VScrollBar();
 			vs2.Minimum		= vs.Minimum;
 			vs2.Maximum		= vs.Maximum;
 			vs2.Value		= vs.Value;
 
-			rollBackString.Add(new Text_State((string)this.Text.Clone(),start,end,editPos,vs2));
-			if(rollBackString.Count > 100)
-			{
-				rollBackString.RemoveAt(0);
-			}
+			return new Text_State((string)this.Text.Clone(),start,end,editPos,vs2);
 		}
 
 		/// <summary>
@@ -430,8 +437,8 @@ namespace Ray.ProgramingCS
 		}
 
 		/// <summary>
-		/// Undo: moves the newest undo entry onto the redo list and restores its text, selection,
-		/// caret and scroll position. Both lists are capped at 100 entries.
+		/// Undo: keeps the current state on the redo list and restores the newest undo entry's
+		/// text, selection, caret and scroll position. Both lists are capped at 100 entries.
 		/// </summary>
 		public void RollBack()
 		{
@@ -440,7 +447,7 @@ namespace Ray.ProgramingCS
 				Text_State s	= (Text_State)rollBackString[rollBackString.Count - 1];
 				rollBackString.RemoveAt(rollBackString.Count - 1);
 
-				rollForedString.Add(s);
+				rollForedString.Add(Current_State());
 				if(rollForedString.Count > 100)
 				{
 					rollForedString.RemoveAt(0);
@@ -473,8 +480,8 @@ namespace Ray.ProgramingCS
 		}
 
 		/// <summary>
-		/// Redo: the mirror of RollBack, moving the newest redo entry back onto the undo list and
-		/// restoring it.
+		/// Redo: the mirror of RollBack, keeping the current state on the undo list and restoring
+		/// the newest redo entry.
 		/// </summary>
 		public void RollFored()
 		{
@@ -484,7 +491,7 @@ namespace Ray.ProgramingCS
 				rollForedString.RemoveAt(rollForedString.Count - 1);
 
 
-				rollBackString.Add(s);
+				rollBackString.Add(Current_State());
 				if(rollBackString.Count > 100)
 				{
 					rollBackString.RemoveAt(0);

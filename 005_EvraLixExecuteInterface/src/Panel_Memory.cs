@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using EvraLix.Assembler;
+using Label = System.Windows.Forms.Label;
 
 namespace EvraLix.ExecuteInterface
 {
@@ -193,6 +194,15 @@ namespace EvraLix.ExecuteInterface
 			// The scrollbar range equals the line count, so every line can become the top row.
 			vs.Maximum = Strs.Length ;
 			this.Invalidate();
+		  }
+		}
+
+		// string[] Strs , the rows of Str
+		private string[] Strs
+		{
+		  get
+		  {
+			return Panel_Source_Control.Rows(Str) ;
 		  }
 		}
 

@@ -154,6 +154,27 @@ namespace EvraLix.ExecuteInterface
 		  }
 		}
 
+		// string[] Strs , the rows of Str
+		private string[] Strs
+		{
+		  get
+		  {
+			return Panel_Source_Control.Rows(Str) ;
+		  }
+		}
+
+		// the rows of a text, one per line without its line break
+		internal static string[] Rows(string text)
+		{
+		  System.Collections.ArrayList rows = new System.Collections.ArrayList() ;
+		  System.IO.StringReader reader = new System.IO.StringReader(text) ;
+		  for(string row = reader.ReadLine() ; row != null ; row = reader.ReadLine())
+		  {
+			rows.Add(row) ;
+		  }
+		  return (string[])rows.ToArray(typeof(string)) ;
+		}
+
 		// int SelectColumn , Record the No of Select Lines
 		public int CurrentColumn
 		{
@@ -199,12 +220,37 @@ namespace EvraLix.ExecuteInterface
 			 // lands off the visible area.
 			 int curLine = Font_Height * (CurrentColumn - vs.Value);
 
-			 // The highlight is drawn only into the bitmap; nothing in this class copies bm to the
-			 // screen.
+			 // The highlight is drawn into the bitmap; OnPaint draws the text over it and copies
+			 // bm to the screen.
 			 g.FillRectangle(Brushes.LightCyan,0,curLine,this.Width ,Font_Height);
 			}
 		  }		
 		}
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+		  string[] rows = Strs ;
+		  vs.Maximum = rows.Length ;
+
+		  using(Graphics g = Graphics.FromImage(bm))
+		  {
+			// draw the lines from vs.Value down, shifted left by hs.Value characters
+			for( int i = vs.Value ; i < rows.Length && Font_Height * (i - vs.Value) < this.Height ; i ++ )
+			{
+			  int col = 0 ;
+			  string[] parts = rows[i].Split('\t') ;
+			  for( int k = 0 ; k < parts.Length ; k ++ )
+			  {
+				g.DrawString(parts[k],this.Font,Brushes.Black,FontWidth * (col - hs.Value),Font_Height * (i - vs.Value)) ;
+				col += parts[k].Length ;
+				// a tab moves to firstLine, then secondLine, then 4 characters on
+				col = col < firstLine ? firstLine : col < secondLine ? secondLine : col + 4 ;
+			  }
+			}
+		  }
+		  // paint to control
+		  e.Graphics.DrawImage(bm,0,0);
+        }
         #endregion
 
 		#region Event Handler

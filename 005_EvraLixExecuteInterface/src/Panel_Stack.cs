@@ -4,6 +4,7 @@ using System.Runtime ;
 using System.Text ;
 using System.Windows.Forms;
 using EvraLix.Assembler;	// for Word
+using Label = System.Windows.Forms.Label;
 
 namespace EvraLix.ExecuteInterface
 {
@@ -182,6 +183,15 @@ namespace EvraLix.ExecuteInterface
 			{
 			 vs.Maximum = Strs.Length - 5 ;
 			}
+		  }
+		}
+
+		// string[] Strs , the rows of Str
+		private string[] Strs
+		{
+		  get
+		  {
+			return Panel_Source_Control.Rows(Str) ;
 		  }
 		}
 

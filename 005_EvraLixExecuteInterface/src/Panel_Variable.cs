@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using EvraLix;
 using EvraLix.Assembler;
+using Label = System.Windows.Forms.Label;
 namespace EvraLix.ExecuteInterface
 {
 	/// <summary>

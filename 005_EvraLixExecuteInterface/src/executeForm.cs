@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using EvraLix.Assembler;
 using EvraLix.Commet;
+using Label = System.Windows.Forms.Label;
 
 namespace EvraLix.ExecuteInterface
 {

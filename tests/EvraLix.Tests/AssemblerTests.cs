@@ -1,0 +1,115 @@
+using System;
+using System.Linq;
+using EvraLix.Assembler;
+using EvraLix.Commet;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EvraLix.Tests
+{
+	public class AssemblerTests
+	{
+		// アセンブルして、エラーがなければ RET で止まるまで実行する
+		internal static Commet.Commet Run(string source, out Assembler.Assembler asm)
+		{
+			asm = new Assembler.Assembler(source);
+			asm.Exception_Clear();
+			asm.Jikkou();
+			Assert.Empty(asm.ExcepCollection);
+			Commet.Commet commet = new Commet.Commet();
+			commet.Load_Program(asm.Words, asm.MainStart);
+			for(int step = 0; commet.CanForeword(); step++)
+			{
+				Assert.True(step < 1000, "the program does not stop");
+				commet.Next_Instruction();
+			}
+			return commet;
+		}
+
+		[Fact]
+		public void ProgramWithLiteralsLoopCallStackShiftsAndOutRuns()
+		{
+			string source =
+				"MAIN\tSTART\n" +
+				"\tLD\tGR1,=5\n" +
+				"\tLD\tGR2,=#0010\n" +
+				"\tLD\tGR3,='A'\n" +
+				"\tLAD\tGR4,0\n" +
+				"\tLAD\tGR5,3\n" +
+				"LOOP\tADDA\tGR4,GR1\t; 3 times\n" +
+				"\tSUBA\tGR5,=1\n" +
+				"\tJNZ\tLOOP\n" +
+				"\tST\tGR4,SUM\n" +
+				"\tPUSH\t7\n" +
+				"\tPOP\tGR6\n" +
+				"\tRPUSH\n" +
+				"\tLAD\tGR1,0\n" +
+				"\tRPOP\n" +
+				"\tSLA\tGR2,2\n" +
+				"\tSRL\tGR3,1\n" +
+				"\tCALL\tSUB\n" +
+				"\tOUT\tMSG,LEN\n" +
+				"\tCPA\tGR4,=15\n" +
+				"\tRET\n" +
+				"SUM\tDS\t1\n" +
+				"MSG\tDC\t'OK'\n" +
+				"LEN\tDC\t2\n" +
+				"\tEND\n" +
+				"SUB\tSTART\n" +
+				"\tLAD\tGR7,1\n" +
+				"\tADDA\tGR7,=1\n" +
+				"\tRET\n" +
+				"\tEND\n";
+			Assembler.Assembler asm;
+			Commet.Commet commet = Run(source, out asm);
+
+			int[] expected = { 65535, 5, 64, 0x20, 15, 0, 7, 2 };
+			Assert.Equal(expected, commet.GR.Select(w => w.GetValue()).ToArray());
+			Assert.Equal("OK\r\n", commet.Output);
+			Assert.True(commet.Zero);
+			Assert.False(commet.Sign);
+			Assert.False(commet.OF);
+			int sum = asm.Tips.First(t => t.LabelName == "SUM").Address;
+			Assert.Equal(15, commet.MemAdmin.GetWord(sum).GetValue());
+			Assert.Equal(-1, commet.MemAdmin.StackPointer);
+		}
+
+		[Fact]
+		public void AddaOverflowSetsOverflowAndSign()
+		{
+			Assembler.Assembler asm;
+			Commet.Commet commet = Run("MAIN\tSTART\n\tLD\tGR1,=32767\n\tADDA\tGR1,=1\n\tRET\n\tEND\n", out asm);
+			Assert.Equal(0x8000, commet.GR[1].GetValue());
+			Assert.True(commet.OF);
+			Assert.True(commet.Sign);
+			Assert.False(commet.Zero);
+		}
+
+		[Theory]
+		[InlineData("MAIN\tSTART\n\tFOO\tGR1\n\tRET\n\tEND\n", 2, "", "命令が不適切")]
+		[InlineData("MAIN\tSTART\n\tLD\tGR9,X\n\tRET\n\tEND\n", 2, "LD", "オペランドエラー")]
+		[InlineData("MAIN\tSTART\n\tJUMP\tNOWHERE\n\tRET\n\tEND\n", 2, "", "ラベルが未解決")]
+		[InlineData("MAIN\tSTART\nX\tDC\t1\nX\tDC\t2\n\tEND\n", 3, "DC", "ラベルが重複している")]
+		public void AssemblyErrorIsCollectedWithItsLine(string source, int line, string inst, string message)
+		{
+			Assembler.Assembler asm = new Assembler.Assembler(source);
+			asm.Exception_Clear();
+			asm.Jikkou();
+			SyntaxException e = Assert.Single(asm.ExcepCollection.OfType<SyntaxException>());
+			Assert.Equal(line, e.Line);
+			Assert.Equal(inst, e.Instruction);
+			Assert.Equal(message, e.Message);
+		}
+
+		[Fact]
+		public void MissingEndIsALinkError()
+		{
+			Assembler.Assembler asm = new Assembler.Assembler("MAIN\tSTART\n\tRET\n");
+			asm.Exception_Clear();
+			asm.Jikkou();
+			LogicalException e = Assert.IsType<LogicalException>(Assert.Single(asm.ExcepCollection));
+			Assert.Equal("ENDがない", e.Message);
+		}
+	}
+}

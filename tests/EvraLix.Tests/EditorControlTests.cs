@@ -1,0 +1,51 @@
+using System.Windows.Forms;
+using Ray.ProgramingCS;
+using Xunit;
+
+namespace EvraLix.Tests
+{
+	public class EditorControlTests
+	{
+		// キー入力を、ウィンドウから届くときと同じ入口で渡す
+		class TypedEditor : EditorControl
+		{
+			public void Type(string keys)
+			{
+				foreach(char c in keys)
+					OnKeyPress(new KeyPressEventArgs(c));
+			}
+			public void Press(Keys key)
+			{
+				if(!ProcessDialogKey(key))
+					OnKeyDown(new KeyEventArgs(key));
+			}
+		}
+
+		[Fact]
+		public void TypedKeysReachTheTextAndAreUndone()
+		{
+			using(TypedEditor editor = new TypedEditor())
+			{
+				editor.Type("LD");
+				editor.Press(Keys.Tab);
+				editor.Type("GR1");
+				editor.Press(Keys.Return);
+				editor.Type("X");
+				Assert.Equal("LD\tGR1\r\nX", editor.Text);
+
+				editor.Press(Keys.Left);
+				editor.Press(Keys.Back);
+				editor.Press(Keys.Delete);
+				Assert.Equal("LD\tGR1", editor.Text);
+
+				editor.RollBack();
+				Assert.Equal("LD\tGR1X", editor.Text);
+				editor.RollBack();
+				Assert.Equal("LD\tGR1\r\nX", editor.Text);
+				editor.RollFored();
+				editor.RollFored();
+				Assert.Equal("LD\tGR1", editor.Text);
+			}
+		}
+	}
+}
