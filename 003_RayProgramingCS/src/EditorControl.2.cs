@@ -63,13 +63,15 @@ namespace Ray.ProgramingCS
 	/// </summary>
 	internal class Caret
 	{
+		private Control	owner;
 		private Size	size;
 		private Point	position	= Point.Empty;
 		private bool	visible		= false;
 
 		public Caret(Control owner)
 		{
-			size	= new Size(3, owner.Font.Height);
+			this.owner	= owner;
+			size		= new Size(3, owner.Font.Height);
 		}
 
 		/// <summary>
@@ -88,7 +90,7 @@ namespace Ray.ProgramingCS
 		}
 
 		/// <summary>
-		/// コントロール上の位置（ピクセル）。置くと表示される
+		/// コントロール上の位置（ピクセル）。置くと表示され、動いたら元の位置と新しい位置を描き直させる
 		/// </summary>
 		public Point Position
 		{
@@ -98,6 +100,11 @@ namespace Ray.ProgramingCS
 			}
 			set
 			{
+				if(position != value)
+				{
+					owner.Invalidate(new Rectangle(position, size));
+					owner.Invalidate(new Rectangle(value, size));
+				}
 				position	= value;
 				visible		= true;
 			}
