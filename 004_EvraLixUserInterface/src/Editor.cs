@@ -447,7 +447,7 @@ namespace EvraLix.UserInterface
             base.ClientSize = new System.Drawing.Size(720, 513);
             base.Controls.Add(this.toolBar);
             base.Controls.Add(this.tabParent);
-            this.Font = new System.Drawing.Font("MS UI Gothic", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Millimeter, 128);
+            this.Font = new System.Drawing.Font("MS UI Gothic", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 128);
             base.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             base.Menu = this.mainMenu1;
             base.Name = "Editor";
@@ -462,7 +462,7 @@ namespace EvraLix.UserInterface
         private Edit_Tab Add_Tab(string filename)
 		{
 			Edit_Tab tab = new Edit_Tab(filename,this);
-			tab.Text = System.IO.Path.GetFileName(filename);
+			tab.FileName = filename;
             this.common_Add_Tab(tab);            
 			return tab;
 		}
@@ -474,7 +474,7 @@ namespace EvraLix.UserInterface
 			// index only grows, so titles stay unique for the session even after tabs are closed:
 			// 新規1, 新規2, and so on.
 			build.Append(this.index++);
-			tab.Text = build.ToString();
+			tab.FileName = build.ToString();
 			this.common_Add_Tab(tab);
 			return tab;
 		}
@@ -599,7 +599,7 @@ namespace EvraLix.UserInterface
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
 			// New tabs are recognised by the prefix their title is given in Add_Tab(), so a saved
 			// file whose name begins with that prefix also takes this branch.
-			if(tab.Text.StartsWith("新規"))
+			if(tab.FileName.StartsWith("新規"))
 			{
 				this.dSave.InitialDirectory = this.filepath;
 			}
