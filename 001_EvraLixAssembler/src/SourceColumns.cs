@@ -49,7 +49,7 @@ namespace EvraLix.Assembler
 				{
 					// The blank line's slot is left null, and SourceRows reading sc[i] then fails
 					// on it.
-					Exception_Collection.Add( new SyntaxException( i, "", "空白行がある" ) );
+					Exception_Collection.Add( new SyntaxException( i + 1, "", "空白行がある" ) );
 				}
 				else
 				{

@@ -145,14 +145,18 @@ namespace EvraLix.Commet
 			{
 				// Any character without a code rejects the whole input. bOK stays false and the
 				// dialog stays open.
-				if(Characters.Get_CharCode(tbInput.Text[i]) == -1)
+				try
+				{
+					Characters.Get_CharCode(tbInput.Text[i]);
+				}
+				catch(CharacterCodeNotFoundException)
 				{
 					MessageBox.Show("半角英数字以外の文字は不正です。", "文字コードエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
 				}
 			}
 			bOK = true;
-			this.Close();
+			this.DialogResult = DialogResult.OK;
 		}
 
 		private void InputForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -167,7 +171,7 @@ namespace EvraLix.Commet
 		{
 			bEOF = true;
 			bOK = true;
-			this.Close();
+			this.DialogResult = DialogResult.OK;
 		}
 
 		/// <summary>

@@ -87,6 +87,7 @@ namespace EvraLix.Tests
 		}
 
 		[Theory]
+		[InlineData("MAIN\tSTART\n\n\tRET\n\tEND\n", 2, "", "空白行がある")]
 		[InlineData("MAIN\tSTART\n\tFOO\tGR1\n\tRET\n\tEND\n", 2, "", "命令が不適切")]
 		[InlineData("MAIN\tSTART\n\tLD\tGR9,X\n\tRET\n\tEND\n", 2, "LD", "オペランドエラー")]
 		[InlineData("MAIN\tSTART\n\tJUMP\tNOWHERE\n\tRET\n\tEND\n", 2, "", "ラベルが未解決")]
