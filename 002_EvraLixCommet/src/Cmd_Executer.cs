@@ -825,6 +825,7 @@ namespace EvraLix.Commet
 				}
 				commet.MemAdmin.SetWord(arg2, new WordSimple(len));
 			}
+			f.Dispose();
 			commet.PR += 3;
 		}
 

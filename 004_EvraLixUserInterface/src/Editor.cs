@@ -737,6 +737,7 @@ namespace EvraLix.UserInterface
 			// selected.
 			Form execute = new executeForm(this.asm.Words, this.asm.MainStart, this.asm.Source, this.asm.Tips);
 			execute.ShowDialog();
+			execute.Dispose();
 		}
 
 		private void toolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
@@ -773,6 +774,7 @@ namespace EvraLix.UserInterface
         {
             InfomationForm info = new InfomationForm();
             info.ShowDialog(this);
+            info.Dispose();
         }
 
         private void Editor_Closing(object sender, System.ComponentModel.CancelEventArgs e)
