@@ -127,7 +127,7 @@ namespace Ray.ProgramingCS
 			{
 				IDataObject d	= Clipboard.GetDataObject();
 
-				if(d.GetDataPresent(typeof(string)))
+				if(d != null && d.GetDataPresent(typeof(string)))
 				{
 					return true;
 				}
@@ -1368,6 +1368,7 @@ namespace Ray.ProgramingCS
 					Point pt		= Get_XY(editPos);
 					pt		= new Point(pt.X,pt.Y-vs.Value);
 					Rectangle rect	= new System.Drawing.Rectangle(0,pt.Y*fontHeight,fontWidth,fontHeight);
+					start = end = editPos;
 					bDrug	= true;
 					this.Invalidate(rect);
 				}
