@@ -576,6 +576,7 @@ namespace EvraLix.UserInterface
                     // the handler added in common_Add_Tab, so closed tabs no longer receive
                     // settings changes.
                     this.confDelegate -= new ConfigureChange(tab.ConfigChange);
+					this.tabParent.Focus();
 					this.tabParent.TabPages.Remove(tab);
 					if(this.tabParent.TabPages.Count == 0)
 					{
@@ -586,6 +587,7 @@ namespace EvraLix.UserInterface
 			else
 			{
 				this.confDelegate -= new ConfigureChange(tab.ConfigChange);
+				this.tabParent.Focus();
 				this.tabParent.TabPages.Remove(tab);
 				if(this.tabParent.TabPages.Count == 0)
 				{
@@ -750,8 +752,8 @@ namespace EvraLix.UserInterface
 		}
 
 		/// <summary>
-		/// Polls the selected tab to keep toolbar buttons in step with it; with no tab the cast
-		/// gives null, the property read throws, and all four buttons are disabled.
+		/// Polls the selected tab to keep toolbar buttons and the execute menu item (F5) in step
+		/// with it; with no tab the cast gives null, the property read throws, and all are disabled.
 		/// </summary>
 		private void timer_Tick(object sender, System.EventArgs e)
 		{
@@ -762,11 +764,11 @@ namespace EvraLix.UserInterface
 				this.tbbCut.Enabled = tab.CanCut;
 				this.tbbCopy.Enabled = tab.CanCopy;
 				this.tbbPaste.Enabled = tab.CanPaste;
-				this.tbbExecute.Enabled = tab.CanExecute;
+				this.tbbExecute.Enabled = this.miExecute.Enabled = tab.CanExecute;
 			}
 			catch
 			{
-				this.tbbCut.Enabled = this.tbbCopy.Enabled = this.tbbPaste.Enabled = this.tbbExecute.Enabled = false;
+				this.tbbCut.Enabled = this.tbbCopy.Enabled = this.tbbPaste.Enabled = this.tbbExecute.Enabled = this.miExecute.Enabled = false;
 			}
 		}
 
@@ -791,6 +793,7 @@ namespace EvraLix.UserInterface
                     if (MessageBox.Show("ソースは編集されています。破棄してもよろしいですか？",
                         "警告", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                     {
+                        this.tabParent.Focus();
                         this.tabParent.TabPages.Remove(tab);
                         if (this.tabParent.TabPages.Count == 0)
                         {
@@ -807,6 +810,7 @@ namespace EvraLix.UserInterface
                 }
                 else
                 {
+                    this.tabParent.Focus();
                     this.tabParent.TabPages.Remove(tab);
                     if (this.tabParent.TabPages.Count == 0)
                     {
