@@ -158,6 +158,7 @@ namespace EvraLix.Commet
 				// stops keeps this loop running.
 				while(!cmdExe.Execute())
 				{ }
+				bEnd = true;
 			}
 			catch(StackOutOfBoundsException)
 			{
