@@ -87,6 +87,43 @@ namespace EvraLix.Tests
 		}
 
 		[Theory]
+		[InlineData("\tLD\tGR1,=-1\n\tCPA\tGR1,=1\n", 65535, false, true, false)]
+		[InlineData("\tLD\tGR1,=-1\n\tCPL\tGR1,=1\n", 65535, false, false, false)]
+		[InlineData("\tLAD\tGR1,0\n\tSUBL\tGR1,=1\n", 65535, true, true, false)]
+		[InlineData("\tLD\tGR1,=#8000\n\tSRA\tGR1,1\n", 0xC000, false, true, false)]
+		[InlineData("\tLD\tGR1,=#4000\n\tSLA\tGR1,1\n", 0, true, false, true)]
+		[InlineData("\tLD\tGR1,=#8001\n\tSLL\tGR1,1\n", 2, true, false, false)]
+		[InlineData("\tLD\tGR2,=-1\n\tJMI\tNEG\n\tLAD\tGR1,1\n\tRET\nNEG\tLAD\tGR1,2\n", 2, false, true, false)]
+		[InlineData("\tLD\tGR2,=1\n\tJMI\tNEG\n\tLAD\tGR1,1\n\tRET\nNEG\tLAD\tGR1,2\n", 1, false, false, false)]
+		public void InstructionSetsRegisterAndFlags(string body, int gr1, bool of, bool sign, bool zero)
+		{
+			Assembler.Assembler asm;
+			Commet.Commet commet = Run("MAIN\tSTART\n" + body + "\tRET\n\tEND\n", out asm);
+			Assert.Equal(gr1, commet.GR[1].GetValue());
+			Assert.Equal(new[] { of, sign, zero }, new[] { commet.OF, commet.Sign, commet.Zero });
+		}
+
+		[Fact]
+		public void DcAndDsFillMemoryInOrder()
+		{
+			Assembler.Assembler asm;
+			Commet.Commet commet = Run("MAIN\tSTART\n\tRET\nX\tDC\t'AB',#0010,-1\nY\tDS\t2\n\tEND\n", out asm);
+			int x = asm.Tips.First(t => t.LabelName == "X").Address;
+			int[] expected = { 0x41, 0x42, 0x10, 0xFFFF, 0xFFFF, 0xFFFF };
+			Assert.Equal(expected, Enumerable.Range(x, 6).Select(a => commet.MemAdmin.GetWord(a).GetValue()).ToArray());
+			Assert.Equal(new[] { "X", "X+1", "X+2", "X+3", "Y", "Y+1" }, asm.Tips.Select(t => t.LabelName).ToArray());
+		}
+
+		[Fact]
+		public void CodeTableHasHalfWidthKatakanaAndRejectsOthers()
+		{
+			Assert.Equal(0xB1, Characters.Get_CharCode('ｱ'));
+			Assert.Equal("ｱ", Characters.Get_Char(0xB1));
+			Assert.Throws<CharacterCodeNotFoundException>(() => Characters.Get_CharCode('あ'));
+			Assert.Throws<CharacterNotFoundException>(() => Characters.Get_Char(0x80));
+		}
+
+		[Theory]
 		[InlineData("MAIN\tSTART\n\n\tRET\n\tEND\n", 2, "", "空白行がある")]
 		[InlineData("MAIN\tSTART\n\tFOO\tGR1\n\tRET\n\tEND\n", 2, "", "命令が不適切")]
 		[InlineData("MAIN\tSTART\n\tLD\tGR9,X\n\tRET\n\tEND\n", 2, "LD", "オペランドエラー")]

@@ -47,5 +47,28 @@ namespace EvraLix.Tests
 				Assert.Equal("LD\tGR1", editor.Text);
 			}
 		}
+
+		[Fact]
+		public void CutCopyPasteAndSelectAllActOnTheText()
+		{
+			using(TypedEditor editor = new TypedEditor())
+			{
+				Clipboard.Clear();
+				Assert.False(editor.CanPaste);
+				editor.Type("AB");
+				editor.AllSelected();
+				editor.Copy();
+				editor.Press(Keys.Right);
+				editor.Paste();
+				Assert.Equal("ABAB", editor.Text);
+
+				editor.AllSelected();
+				editor.Cut();
+				Assert.Equal("", editor.Text);
+				Assert.True(editor.CanPaste);
+				editor.Paste();
+				Assert.Equal("ABAB", editor.Text);
+			}
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -36,6 +37,59 @@ namespace EvraLix.Tests
 				TabPage tab = OnlyTab(editor);
 				Assert.Equal("新規1", tab.Text);
 				Assert.Equal("", EditedText(tab));
+			}
+		}
+
+		[Fact]
+		public void FileMenuSavesClosesAndOpensTabs()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "evralix-files.cas");
+			File.WriteAllText(path, "MAIN\tSTART\r\n");
+			using(Editor editor = new Editor(path))
+			{
+				MenuItem file = editor.Menu.MenuItems[0];
+				TabControl tabs = editor.Controls.OfType<TabControl>().Single();
+				OnlyTab(editor).Controls.OfType<EditorControl>().Single().Text = "\tNOP\r\n";
+				file.MenuItems[4].PerformClick();	// 上書き保存
+				Assert.Equal("\tNOP\r\n", File.ReadAllText(path));
+
+				file.MenuItems[2].PerformClick();	// 閉じる (saved, so no question)
+				Assert.Empty(tabs.TabPages);
+				file.MenuItems[0].PerformClick();	// 新規作成
+				Assert.Equal("新規1", OnlyTab(editor).Text);
+			}
+		}
+
+		[Fact]
+		public void SettingsAreReadAtStartAppliedToTabsAndWrittenOnExit()
+		{
+			string cwd = Directory.GetCurrentDirectory();
+			string dir = Path.Combine(Path.GetTempPath(), "evralix-settings");
+			Directory.CreateDirectory(dir);
+			Directory.SetCurrentDirectory(dir);
+			try
+			{
+				File.WriteAllText("Configure.xml", "<Config><FontName>Courier New</FontName><FontSize>10</FontSize>" +
+					"<ForeColor><int>4</int><int>5</int><int>6</int></ForeColor><BackColor><int>1</int><int>2</int><int>3</int></BackColor></Config>");
+				using(Editor editor = new Editor())
+				{
+					EditorControl control = OnlyTab(editor).Controls.OfType<EditorControl>().Single();
+					Assert.Equal(Color.FromArgb(1, 2, 3), control.BackColor);
+					Assert.Equal(Color.FromArgb(4, 5, 6), control.ForeColor);
+
+					editor.Menu.MenuItems[2].MenuItems[3].PerformClick();	// 表示→標準に戻す
+					Assert.Equal(Color.FromArgb(255, 255, 255), control.BackColor);
+					editor.Show();
+					editor.Close();
+					Assert.True(editor.IsDisposed);
+				}
+				string written = File.ReadAllText("Configure.xml");
+				Assert.Contains("<FontSize>12</FontSize>", written);
+				Assert.Contains("<int>255</int>", written);
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(cwd);
 			}
 		}
 	}
