@@ -767,11 +767,11 @@ namespace EvraLix.Commet
 		}
 
 		/// <summary>
-		/// SVC only advances PR.
+		/// SVC only advances PR past its two words, the instruction and its address.
 		/// </summary>
 		void SVC()
 		{
-			commet.PR += 1;
+			commet.PR += 2;
 		}
 
 		void NOP()
