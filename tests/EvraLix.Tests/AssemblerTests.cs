@@ -95,6 +95,13 @@ namespace EvraLix.Tests
 		[InlineData("\tLD\tGR1,=#8001\n\tSLL\tGR1,1\n", 2, true, false, false)]
 		[InlineData("\tLD\tGR2,=-1\n\tJMI\tNEG\n\tLAD\tGR1,1\n\tRET\nNEG\tLAD\tGR1,2\n", 2, false, true, false)]
 		[InlineData("\tLD\tGR2,=1\n\tJMI\tNEG\n\tLAD\tGR1,1\n\tRET\nNEG\tLAD\tGR1,2\n", 1, false, false, false)]
+		[InlineData("\tLD\tGR1,=#00FF\n\tAND\tGR1,=#0F0F\n", 0x000F, false, false, false)]
+		[InlineData("\tLD\tGR1,=#00FF\n\tOR\tGR1,=#FF00\n", 0xFFFF, false, true, false)]
+		[InlineData("\tLD\tGR1,=#00FF\n\tXOR\tGR1,=#00FF\n", 0, false, false, true)]
+		[InlineData("\tLD\tGR1,=65535\n\tADDL\tGR1,=1\n", 0, true, false, true)]
+		[InlineData("\tLD\tGR2,=32767\n\tADDA\tGR2,=1\n\tJOV\tNEG\n\tLAD\tGR1,1\n\tRET\nNEG\tLAD\tGR1,2\n", 2, true, true, false)]
+		[InlineData("\tLAD\tGR2,0\n\tLD\tGR3,GR2\n\tJZE\tNEG\n\tLAD\tGR1,1\n\tRET\nNEG\tLAD\tGR1,2\n", 2, false, false, true)]
+		[InlineData("\tJUMP\tNEG\n\tLAD\tGR1,1\n\tRET\nNEG\tNOP\n\tSVC\t0\n\tLAD\tGR1,2\n", 2, false, false, false)]
 		public void InstructionSetsRegisterAndFlags(string body, int gr1, bool of, bool sign, bool zero)
 		{
 			Assembler.Assembler asm;
