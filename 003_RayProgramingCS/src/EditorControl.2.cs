@@ -1,6 +1,5 @@
 namespace Ray.ProgramingCS
 {
-	using System;
 	using System.Drawing;
 	using System.Windows.Forms;
 
@@ -66,7 +65,6 @@ namespace Ray.ProgramingCS
 		private Control	owner;
 		private Size	size;
 		private Point	position	= Point.Empty;
-		private bool	visible		= false;
 
 		public Caret(Control owner)
 		{
@@ -90,7 +88,7 @@ namespace Ray.ProgramingCS
 		}
 
 		/// <summary>
-		/// コントロール上の位置（ピクセル）。置くと表示され、動いたら元の位置と新しい位置を描き直させる
+		/// コントロール上の位置（ピクセル）。動いたら元の位置と新しい位置を描き直させる
 		/// </summary>
 		public Point Position
 		{
@@ -106,24 +104,19 @@ namespace Ray.ProgramingCS
 					owner.Invalidate(new Rectangle(value, size));
 				}
 				position	= value;
-				visible		= true;
 			}
 		}
 
 		/// <summary>
-		/// 次に置かれるまで描かない
+		/// 描画のたびに編集箇所へ置き直して描くので、隠したままにする状態は持たない
 		/// </summary>
 		public void Hide()
 		{
-			visible	= false;
 		}
 
 		public void Draw(Graphics g, Brush brush)
 		{
-			if(visible)
-			{
-				g.FillRectangle(brush, new Rectangle(position, size));
-			}
+			g.FillRectangle(brush, new Rectangle(position, size));
 		}
 	}
 }
