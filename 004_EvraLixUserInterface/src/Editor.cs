@@ -645,9 +645,8 @@ namespace EvraLix.UserInterface
 
 		private void miEnd_Click(object sender, System.EventArgs e)
 		{
-			// Close raises Editor_Closing, which can cancel; Dispose then runs regardless.
+			// Close raises Editor_Closing, which can cancel.
 			this.Close();
-			this.Dispose();
 		}
 
 		private void miAssemble_Click(object sender, System.EventArgs e)

@@ -61,6 +61,28 @@ namespace EvraLix.Tests
 		}
 
 		[Fact]
+		public void EndAnsweredNoKeepsTheWindowAndTheEditedText()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "evralix-end.cas");
+			File.WriteAllText(path, "MAIN\tSTART\r\n");
+			using(Editor editor = new Editor(path))
+			using(Timer answer = new Timer())
+			{
+				editor.Show();
+				OnlyTab(editor).Controls.OfType<EditorControl>().Single().Text = "\tNOP\r\n";
+				answer.Tick += delegate
+				{
+					foreach(Form box in Application.OpenForms.Cast<Form>().Where(f => f.Text == "警告").ToList())
+						box.DialogResult = DialogResult.No;
+				};
+				answer.Start();
+				editor.Menu.MenuItems[0].MenuItems[7].PerformClick();	// 終了
+				Assert.False(editor.IsDisposed);
+				Assert.Equal("\tNOP\r\n", EditedText(OnlyTab(editor)));
+			}
+		}
+
+		[Fact]
 		public void SettingsAreReadAtStartAppliedToTabsAndWrittenOnExit()
 		{
 			string cwd = Directory.GetCurrentDirectory();
