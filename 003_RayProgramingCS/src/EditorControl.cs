@@ -410,11 +410,11 @@ namespace Ray.ProgramingCS
 
 		/// <summary>
 		/// Inserts clipboard text at the caret and moves the caret to the end of the inserted text.
-		/// If the clipboard holds no string, str2 is null and str2.Length throws after the undo
-		/// entry has already been pushed.
+		/// If the clipboard holds no string, nothing changes.
 		/// </summary>
 		public void Paste()
 		{
+			if(!CanPaste) return;
 			Pre_Text_Change();
 			string str2	= (string)Clipboard.GetDataObject().GetData(typeof(string));
 			Console.WriteLine(str2);

@@ -49,6 +49,18 @@ namespace EvraLix.Tests
 		}
 
 		[Fact]
+		public void PasteWithNoTextOnTheClipboardChangesNothing()
+		{
+			using(TypedEditor editor = new TypedEditor())
+			{
+				Clipboard.Clear();
+				editor.Paste();
+				Assert.Equal("", editor.Text);
+				Assert.False(editor.CanRollBack);
+			}
+		}
+
+		[Fact]
 		public void CutCopyPasteAndSelectAllActOnTheText()
 		{
 			using(TypedEditor editor = new TypedEditor())
