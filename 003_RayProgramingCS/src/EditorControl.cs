@@ -414,7 +414,10 @@ namespace Ray.ProgramingCS
 		/// </summary>
 		public void Paste()
 		{
-			if(!CanPaste) return;
+			if(!CanPaste)
+			{
+				return;
+			}
 			Pre_Text_Change();
 			string str2	= (string)Clipboard.GetDataObject().GetData(typeof(string));
 			Console.WriteLine(str2);
