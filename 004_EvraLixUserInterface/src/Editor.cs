@@ -68,7 +68,7 @@ namespace EvraLix.UserInterface
         private System.Windows.Forms.MenuItem miExe;
 		private System.Windows.Forms.ToolBarButton tbbFont;
 		private System.Windows.Forms.ToolBarButton toolBarButton5;
-		private Editor.ConfigureChange confDelegate;
+		private Editor.ConfigureChange confDelegate = delegate {};
 		private System.Windows.Forms.ImageList imgList;
         private System.Windows.Forms.MenuItem miBackColor;
         private System.Windows.Forms.MenuItem miForeColor;
@@ -534,10 +534,8 @@ namespace EvraLix.UserInterface
 
 		private void miExe_Popup(object sender, System.EventArgs e)
 		{
-			// SelectedTab is null when no tab is open, and the cast then yields null before
-			// CanExecute is read.
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			this.miExecute.Enabled = tab.CanExecute;
+			this.miExecute.Enabled = tab != null && tab.CanExecute;
 		}
 
 		private void miNew_Click(object sender, System.EventArgs e)
@@ -567,6 +565,10 @@ namespace EvraLix.UserInterface
 		private void miClose_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
+			if(tab == null)
+			{
+				return;
+			}
 			if(tab.Edit)
 			{
 				if(MessageBox.Show("ソースは編集されています。破棄してもよろしいですか？",
@@ -627,6 +629,10 @@ namespace EvraLix.UserInterface
 		private void miOverwrite_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
+			if(tab == null)
+			{
+				return;
+			}
 			string tabStr = tab.FileName;
 			// A tab whose file name starts with the new-tab prefix, or whose file no longer
 			// exists, is routed to the save-as dialog instead.
@@ -652,6 +658,10 @@ namespace EvraLix.UserInterface
 		private void miAssemble_Click(object sender, System.EventArgs e)
 		{
             Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
+            if (tab == null)
+            {
+                return;
+            }
             // The assembler is kept in a field because miExecute_Click reads its words, start
             // address, source and tips later.
             asm = new EvraLix.Assembler.Assembler(tab.Text);
@@ -675,27 +685,36 @@ namespace EvraLix.UserInterface
 		private void miEdit_Popup(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			this.miCut.Enabled = tab.CanCut;
-			this.miCopy.Enabled = tab.CanCopy;
-			this.miPaste.Enabled = tab.CanPaste;
+			this.miCut.Enabled = tab != null && tab.CanCut;
+			this.miCopy.Enabled = tab != null && tab.CanCopy;
+			this.miPaste.Enabled = tab != null && tab.CanPaste;
 		}
 
 		private void miCut_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			tab.Cut();
+			if(tab != null)
+			{
+				tab.Cut();
+			}
 		}
 
 		private void miCopy_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			tab.Copy();
+			if(tab != null)
+			{
+				tab.Copy();
+			}
 		}
 
 		private void miPaste_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			tab.Paste();
+			if(tab != null)
+			{
+				tab.Paste();
+			}
 		}
 		private void tabParent_MouseUp(object sender, MouseEventArgs e)
 		{
@@ -710,7 +729,7 @@ namespace EvraLix.UserInterface
 		private void miUndo_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			if(tab.CanRollBack)
+			if(tab != null && tab.CanRollBack)
 			{
 				tab.RollBack();
 			}
@@ -719,7 +738,7 @@ namespace EvraLix.UserInterface
 		private void miDo_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			if(tab.CanRollFored)
+			if(tab != null && tab.CanRollFored)
 			{
 				tab.RollFored();
 			}
@@ -728,7 +747,10 @@ namespace EvraLix.UserInterface
 		private void miAllSelect_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			tab.AllSelected();
+			if(tab != null)
+			{
+				tab.AllSelected();
+			}
 		}
 
 		private void miExecute_Click(object sender, System.EventArgs e)
@@ -847,8 +869,6 @@ namespace EvraLix.UserInterface
                 this.conf.FontName = this.dFont.Font.Name;
                 // The size is truncated to a whole number, so 10.5 points is stored as 10.
                 this.conf.FontSize = (int)this.dFont.Font.Size;
-                // confDelegate is null when no tab has been subscribed, so with every tab closed
-                // this call throws.
                 this.confDelegate(this.conf);
             }
         }

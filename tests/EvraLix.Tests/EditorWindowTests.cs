@@ -1,6 +1,8 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using EvraLix.UserInterface;
 using Ray.ProgramingCS;
@@ -57,6 +59,23 @@ namespace EvraLix.Tests
 				Assert.Empty(tabs.TabPages);
 				file.MenuItems[0].PerformClick();	// 新規作成
 				Assert.Equal("新規1", OnlyTab(editor).Text);
+			}
+		}
+
+		[Fact]
+		public void WithNoTabOpenMenusShortcutsAndSettingsLeaveTheWindowRunning()
+		{
+			using(Editor editor = new Editor())
+			{
+				Menu menu = editor.Menu;
+				MethodInfo popup = typeof(MenuItem).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance);
+				menu.MenuItems[0].MenuItems[2].PerformClick();	// 閉じる
+				popup.Invoke(menu.MenuItems[1], new object[]{ EventArgs.Empty });	// 編集
+				Assert.False(menu.MenuItems[1].MenuItems[5].Enabled);	// 貼り付け
+				menu.MenuItems[1].MenuItems[7].PerformClick();	// 全て選択 (Ctrl+A)
+				menu.MenuItems[2].MenuItems[3].PerformClick();	// 表示→標準に戻す
+				menu.MenuItems[0].MenuItems[0].PerformClick();	// 新規作成
+				Assert.Equal("新規2", OnlyTab(editor).Text);
 			}
 		}
 
