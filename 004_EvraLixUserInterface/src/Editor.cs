@@ -755,9 +755,9 @@ namespace EvraLix.UserInterface
 
 		private void miExecute_Click(object sender, System.EventArgs e)
 		{
-			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			// This uses the most recent assembly from any tab, not necessarily the tab currently
-			// selected.
+			// 実行 is enabled only while the selected tab's text is the text it assembled
+			// successfully, so assembling it again gives that tab's own program.
+			this.miAssemble_Click(sender, e);
 			Form execute = new executeForm(this.asm.Words, this.asm.MainStart, this.asm.Source, this.asm.Tips);
 			execute.ShowDialog();
 			execute.Dispose();

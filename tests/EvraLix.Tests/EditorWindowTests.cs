@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using EvraLix.ExecuteInterface;
 using EvraLix.UserInterface;
 using Ray.ProgramingCS;
 using Xunit;
@@ -77,6 +78,37 @@ namespace EvraLix.Tests
 				menu.MenuItems[0].MenuItems[0].PerformClick();	// 新規作成
 				Assert.Equal("新規2", OnlyTab(editor).Text);
 			}
+		}
+
+		[Fact]
+		public void ExecuteRunsTheSelectedTabsOwnProgram()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "evralix-run.cas");
+			File.WriteAllText(path, "PGM\tSTART\n\tOUT\tMSG,LEN\n\tRET\nMSG\tDC\t'HELLO'\nLEN\tDC\t5\n\tEND\n");
+			string output = null;
+			using(Editor editor = new Editor(path))
+			using(Timer run = new Timer())
+			{
+				MenuItem exe = editor.Menu.MenuItems[3];
+				TabControl tabs = editor.Controls.OfType<TabControl>().Single();
+				exe.MenuItems[0].PerformClick();	// アセンブル
+				editor.Menu.MenuItems[0].MenuItems[0].PerformClick();	// 新規作成
+				tabs.SelectedTab.Controls.OfType<EditorControl>().Single().Text = "TWO\tSTART\n\tLD\tGR2,V\n\tRET\nV\tDC\t9\n\tEND\n";
+				exe.MenuItems[0].PerformClick();
+				tabs.SelectedIndex = 0;
+				run.Tick += delegate
+				{
+					foreach(Form form in Application.OpenForms.OfType<executeForm>().ToList())
+					{
+						form.Controls.OfType<Button>().Single(b => b.Text == "最後まで").PerformClick();
+						output = form.Controls.OfType<Panel_Output>().Single().Controls.OfType<RichTextBox>().Single().Text.Trim();
+						form.Close();
+					}
+				};
+				run.Start();
+				exe.MenuItems[1].PerformClick();	// 実行
+			}
+			Assert.Equal("HELLO", output);
 		}
 
 		[Fact]
