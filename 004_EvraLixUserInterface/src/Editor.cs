@@ -720,9 +720,7 @@ namespace EvraLix.UserInterface
 		{
 			if(e.Button == MouseButtons.Right)
 			{
-				// The position is relative to the tab control but the menu is shown on the form,
-				// so it appears offset by the tab control's location.
-				this.cmTab.Show(this ,new Point(e.X ,e.Y));
+				this.cmTab.Show(this.tabParent ,new Point(e.X ,e.Y));
 			}
 		}
 
