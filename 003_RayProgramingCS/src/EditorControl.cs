@@ -536,6 +536,18 @@ namespace Ray.ProgramingCS
 		}
 		#endregion
 		#region オーバーライド
+		/* ショートカットキー */
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			// A shortcut runs its item without the menu's Popup under Mono, so the items are set
+			// from the current selection and clipboard first. Their shortcuts all use Ctrl, so other
+			// keys do not read the clipboard.
+			if((keyData & Keys.Control) == Keys.Control)
+			{
+				Menu_Popup(this, System.EventArgs.Empty);
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
 		/* 特殊キーのオーバーライド */
 		protected override bool ProcessDialogKey(Keys keyData)
 		{

@@ -693,7 +693,7 @@ namespace EvraLix.UserInterface
 		private void miCut_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			if(tab != null)
+			if(tab != null && tab.CanCut)
 			{
 				tab.Cut();
 			}
@@ -702,7 +702,7 @@ namespace EvraLix.UserInterface
 		private void miCopy_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
-			if(tab != null)
+			if(tab != null && tab.CanCopy)
 			{
 				tab.Copy();
 			}

@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using System.Windows.Forms;
 using Ray.ProgramingCS;
 using Xunit;
@@ -18,6 +20,11 @@ namespace EvraLix.Tests
 			{
 				if(!ProcessDialogKey(key))
 					OnKeyDown(new KeyEventArgs(key));
+			}
+			public void Shortcut(Keys key)
+			{
+				Message msg = new Message();
+				ProcessCmdKey(ref msg, key);
 			}
 		}
 
@@ -80,6 +87,29 @@ namespace EvraLix.Tests
 				Assert.True(editor.CanPaste);
 				editor.Paste();
 				Assert.Equal("ABAB", editor.Text);
+			}
+		}
+
+		[Fact]
+		public void ShortcutsActOnTheSelectionAndClipboardOfTheirTimeNotOfTheLastRightClick()
+		{
+			using(Form form = new Form())
+			using(TypedEditor editor = new TypedEditor())
+			{
+				editor.Dock = DockStyle.Fill;
+				editor.Parent = form;
+				form.Show();
+				Clipboard.Clear();
+				editor.Type("ER");
+				// 何も選択せず、クリップボードも空のまま右クリックメニューを開く
+				typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(editor.ContextMenu, new object[]{ EventArgs.Empty });
+				editor.AllSelected();
+				editor.Refresh();
+				editor.Shortcut(Keys.Control | Keys.C);
+				editor.Press(Keys.Right);
+				editor.Shortcut(Keys.Control | Keys.V);
+				Assert.Equal("ERER", editor.Text);
 			}
 		}
 	}
