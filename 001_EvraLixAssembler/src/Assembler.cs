@@ -157,10 +157,10 @@ namespace EvraLix.Assembler
 				tips = ps.Tips;
 				return true;
 			}
-			catch (System.Exception)
+			catch (System.Exception e)
 			{
-				// Unexpected exceptions end assembly as a plain failure without adding an error
-				// entry.
+				// Unexpected exceptions end assembly as a failure with their message as an error.
+				Exception_Collection.Add(new LogicalException(e.Message));
 				return false;
 			}
 		}

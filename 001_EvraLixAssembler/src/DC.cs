@@ -52,7 +52,7 @@ namespace EvraLix.Assembler
 		{
 			if (bCon)
 				label = new Label(source[0], true);
-			else if (source[0] != "" && Label.IsLabel(source[0]))
+			else if (source[0] != "")
 				label = new Label(source[0]);
 
 			/*------------------*/

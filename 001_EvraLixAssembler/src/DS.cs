@@ -27,7 +27,7 @@ namespace EvraLix.Assembler
 		{
 			if (source[2] != "" && source[3] == "" && source[4] == "")
 			{
-				if (source[0] != "" && Label.IsLabel(source[0]))
+				if (source[0] != "")
 					label = new Label(source[0]);
 				string s = source[2];
 				// Hex form must be '#' plus exactly four digits, e.g. "#0010" reserves 16 words.

@@ -93,8 +93,8 @@ namespace EvraLix.Assembler
 				catch( Exception ex )
 				{
 					// Every error is collected rather than rethrown, so the remaining programs are
-					// still laid out. A program that failed leaves a null slot, though, and the
-					// loops below index it.
+					// still laid out. A program that failed leaves a null slot, so the loops below
+					// are not run.
 					if( ex is SyntaxException )
 					{
 						Exception_Collection.Add( (SyntaxException)ex );
@@ -110,6 +110,10 @@ namespace EvraLix.Assembler
 					}
 				}
 			}	// for
+			if( Array.IndexOf( program, null ) != -1 )
+			{
+				return;
+			}
 
 			// ラベルの解決
 			ArrayList unContained = new ArrayList();

@@ -47,8 +47,7 @@ namespace EvraLix.Assembler
 				temp[ i ] = temp[ i ].TrimEnd( new char[] { ' ', '\t', '\r' } );
 				if( temp[ i ].Length == 0 )
 				{
-					// The blank line's slot is left null, and SourceRows reading sc[i] then fails
-					// on it.
+					// The blank line's slot is left null, and SourceRows skips it.
 					Exception_Collection.Add( new SyntaxException( i + 1, "", "空白行がある" ) );
 				}
 				else
@@ -111,9 +110,9 @@ namespace EvraLix.Assembler
 		/// </summary>
 		public SourceColumn( string source, int line )
 		{
-			// A line is a comment only if ";" is its first character; a later ";" only cuts off
-			// the rest of the line.
-			if( source.Length > 0 && source[ 0 ] == ';' )
+			// A line is a comment if ";" is its first character after any blanks; a later ";"
+			// only cuts off the rest of the line.
+			if( source.TrimStart( new char[]{ ' ', '\t' } ).StartsWith( ";" ) )
 			{
 				comment = true;
 			}

@@ -28,7 +28,7 @@ namespace EvraLix.Assembler
 			{
 				try
 				{
-					if( ! sc[ i ].IsComment )
+					if( sc[ i ] != null && ! sc[ i ].IsComment )
 					{
 						Row row = new Row( sc[ i ] );
 						baseArr.Add( row );

@@ -31,7 +31,7 @@ namespace EvraLix.Assembler.LA_Word_Pairs
 			try
 			{
 				// ラベルカラム
-				if( source[ 0 ] != "" && Label.IsLabel( source[ 0 ] ) )
+				if( source[ 0 ] != "" )
 				{
 					label = new Label( source[ 0 ] );
 				}

@@ -37,6 +37,7 @@ namespace EvraLix.Tests
 				"\tLD\tGR3,='A'\n" +
 				"\tLAD\tGR4,0\n" +
 				"\tLAD\tGR5,3\n" +
+				"\t; loop\n" +
 				"LOOP\tADDA\tGR4,GR1\t; 3 times\n" +
 				"\tSUBA\tGR5,=1\n" +
 				"\tJNZ\tLOOP\n" +
@@ -141,6 +142,7 @@ namespace EvraLix.Tests
 			Assembler.Assembler asm = new Assembler.Assembler(source);
 			asm.Exception_Clear();
 			asm.Jikkou();
+			Assert.All(asm.ExcepCollection.OfType<LogicalException>(), x => Assert.Equal(message, x.Message));
 			SyntaxException e = Assert.Single(asm.ExcepCollection.OfType<SyntaxException>());
 			Assert.Equal(line, e.Line);
 			Assert.Equal(inst, e.Instruction);
