@@ -55,6 +55,7 @@ namespace Ray.ProgramingCS
 			InitializeComponent();
 
 			this.SizeChanged += new EventHandler(this.EditorControl_SizeChanged);	// ダブルバッファを使わないとチラツキ大幅だからね
+			this.EditorControl_SizeChanged(this, EventArgs.Empty);					// InitializeComponent で決まった大きさの分
 
 			base.TabStop	= false;												// TAB不可
 
@@ -584,7 +585,7 @@ namespace Ray.ProgramingCS
 		{
 			// Draws the whole editor into the back buffer bm, not the screen: the line-number
 			// gutter, the selection highlight and the ruled grid. bm is created in the SizeChanged
-			// handler, so a paint before the first resize would have no bitmap.
+			// handler, which the constructor also runs for the first size.
 			using(Graphics g = Graphics.FromImage(bm))
 			{
 				this.ptCurrent = Point.Empty;
@@ -706,6 +707,8 @@ namespace Ray.ProgramingCS
 					}
 					count++;
 				}
+				fontCol.Dispose();
+				sfCol.Dispose();
 			}
 		}
 
@@ -769,7 +772,9 @@ namespace Ray.ProgramingCS
 				}
 				else
 				{
-					this.bm = new Bitmap(this.bm, this.Width, this.Height);
+					Bitmap old	= this.bm;
+					this.bm = new Bitmap(old, this.Width, this.Height);
+					old.Dispose();
 				}
 			}
 			catch
@@ -839,6 +844,7 @@ namespace Ray.ProgramingCS
 						if(start != end)
 						{
 							Cut();
+							rollBackString.RemoveAt(rollBackString.Count - 1);	// Cut が積んだ分は、下で積む ss と同じ
 						}
 						else if(this.Text[editPos]=='\r')
 						{
@@ -1101,6 +1107,7 @@ namespace Ray.ProgramingCS
 						if(start != end)
 						{
 							Cut();
+							rollBackString.RemoveAt(rollBackString.Count - 1);	// Cut が積んだ分は、下で積む ss と同じ
 							start = end = editPos;
 						}
 						else if(Text[editPos-1] == '\n')
@@ -1146,6 +1153,7 @@ namespace Ray.ProgramingCS
 					if(start != end)
 					{
 						Cut();
+						rollBackString.RemoveAt(rollBackString.Count - 1);	// Cut が積んだ分は、下で積む ss と同じ
 						start = end = editPos;
 					}
 					ptBegin	= Get_XY(editPos);
@@ -1239,9 +1247,9 @@ namespace Ray.ProgramingCS
 						this.Pre_Text_Change();
 						Point point = Get_XY(editPos);
 
-						// Finds the offset of the end of the caret's line, not counting its line
-						// break. When typing there, only one cell needs a repaint; otherwise the
-						// rest of the line is repainted.
+						// Finds the offset within the line of its last character, not counting its
+						// line break. When typing after it, only one cell needs a repaint;
+						// otherwise the rest of the line is repainted.
 						int benriSosu	= Texts[point.Y].Length-1;
 						if(Texts[point.Y].Length - 1 >= 0 && Texts[point.Y][Texts[point.Y].Length - 1] == '\n' )
 						{
@@ -1251,7 +1259,8 @@ namespace Ray.ProgramingCS
 						{
 							benriSosu--;
 						}
-						if(benriSosu == editPos)
+						int lineStart	= this.Text.LastIndexOf('\n', Math.Max(editPos - 1, 0)) + 1;
+						if(benriSosu < editPos - lineStart)
 						{
 							rect	= new Rectangle((point.X+2)*fontWidth,(point.Y-vs.Value)*fontHeight,fontWidth,fontHeight);
 						}

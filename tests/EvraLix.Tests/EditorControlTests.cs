@@ -52,6 +52,12 @@ namespace EvraLix.Tests
 				editor.RollFored();
 				editor.RollFored();
 				Assert.Equal("LD\tGR1", editor.Text);
+
+				// 大きさを変えずに描く
+				using(System.Drawing.Bitmap shot = new System.Drawing.Bitmap(editor.Width, editor.Height))
+				{
+					editor.DrawToBitmap(shot, editor.ClientRectangle);
+				}
 			}
 		}
 
