@@ -135,8 +135,12 @@ namespace EvraLix.UserInterface
 				if(value)
 				{
 					// Snapshot of the text the check in timer_Tick compares against; setting false
-					// keeps the old snapshot, so the next tick can turn the flag back on.
+					// clears it, so the next tick keeps the flag off.
 					beforeStr = panel.Text;
+				}
+				else
+				{
+					beforeStr = "";
 				}
 				bCanExecute = value;
 			}

@@ -362,7 +362,7 @@ namespace EvraLix.UserInterface
             this.miInfo.Index = 0;
             this.miInfo.Text = "情報";
             this.miInfo.Click += new System.EventHandler(this.miInfo_Click);
-            this.dOpen.Filter = "CASLファイル(*.cas)|*cas|TEXTファイル(*.txt)|*.txt|全てのファイル(*.*)|*.*";
+            this.dOpen.Filter = "CASLファイル(*.cas)|*.cas|TEXTファイル(*.txt)|*.txt|全てのファイル(*.*)|*.*";
             this.dOpen.Title = "ファイルを開く";
             this.tabParent.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
                 | System.Windows.Forms.AnchorStyles.Left) 
@@ -669,12 +669,11 @@ namespace EvraLix.UserInterface
             if (asm.ExcepCollection.Count == 0)                                     //アセンブルに失敗しなければ
             {
                 tab.Show_Msg("アセンブルは成功しました。実行ボタンを押してシミュレートしてください。");
-                // CanExecute is set only on success; a failed assembly leaves it at whatever it
-                // was before.
                 tab.CanExecute = true;                                              //実行可能にする
             }
             else
             {
+                tab.CanExecute = false;                                             //実行不可にする
                 tab.Show_Err(asm.ExcepCollection);                                  //エラーを表示
             }
             // Errors are cleared after being shown so the kept assembler carries none into the

@@ -93,7 +93,8 @@ namespace EvraLix.Tests
 				TabControl tabs = editor.Controls.OfType<TabControl>().Single();
 				exe.MenuItems[0].PerformClick();	// アセンブル
 				editor.Menu.MenuItems[0].MenuItems[0].PerformClick();	// 新規作成
-				tabs.SelectedTab.Controls.OfType<EditorControl>().Single().Text = "TWO\tSTART\n\tLD\tGR2,V\n\tRET\nV\tDC\t9\n\tEND\n";
+				EditorControl second = tabs.SelectedTab.Controls.OfType<EditorControl>().Single();
+				second.Text = "TWO\tSTART\n\tLD\tGR2,V\n\tRET\nV\tDC\t9\n\tEND\n";
 				exe.MenuItems[0].PerformClick();
 				tabs.SelectedIndex = 0;
 				run.Tick += delegate
@@ -107,6 +108,13 @@ namespace EvraLix.Tests
 				};
 				run.Start();
 				exe.MenuItems[1].PerformClick();	// 実行
+
+				// 成功した後で、失敗するように書き換えてアセンブルすると、実行できない
+				tabs.SelectedIndex = 1;
+				second.Text = "TWO\tSTART\n\tLD\tGR9,V\n\tRET\nV\tDC\t9\n\tEND\n";
+				exe.MenuItems[0].PerformClick();
+				typeof(MenuItem).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(exe, new object[]{ EventArgs.Empty });
+				Assert.False(exe.MenuItems[1].Enabled);
 			}
 			Assert.Equal("HELLO", output);
 		}
