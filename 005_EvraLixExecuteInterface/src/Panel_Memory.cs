@@ -313,6 +313,8 @@ namespace EvraLix.ExecuteInterface
 
 				// restore the initialized state
 				g.Restore( gs );
+				sf.Dispose();
+				br.Dispose();
 		   		
 			// paint to controll
 			e.Graphics.DrawImage(bm,0,0);

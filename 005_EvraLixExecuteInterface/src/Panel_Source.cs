@@ -103,7 +103,7 @@ namespace EvraLix.ExecuteInterface
 		  hs.Minimum		= 0 ;
 		  hs.Maximum		= 0 ;
 		  hs.Value					= 0 ;
-		  hs.SmallChange	= 0 ;
+		  hs.SmallChange	= 1 ;
 		  hs.LargeChange	= 5 ;
 		  hs.ValueChanged	+= new EventHandler(hs_ValueChanged) ;
 		  hs.Cursor			= Cursors.Arrow ;

@@ -286,6 +286,8 @@ namespace EvraLix.ExecuteInterface
 
 		// restore the initialized state
 		g.Restore( gs );
+		sf.Dispose();
+		br.Dispose();
       }
         #endregion
 	}
