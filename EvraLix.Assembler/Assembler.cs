@@ -39,7 +39,7 @@ namespace EvraLix.Assembler
 		{
 			get
 			{
-				return ps.EntryPoInt32;
+				return ps.EntryPoint;
 			}
 		}
 		public LabelTip[] Tips

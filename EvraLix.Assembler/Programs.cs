@@ -205,13 +205,13 @@ namespace EvraLix.Assembler
 		/// <summary>
 		/// プログラムのエントリポイントプロパティ
 		/// </summary>
-		public int EntryPoInt32
+		public int EntryPoint
 		{
 			get
 			{
 				return mainStart;
 			}
-		}	// EntryPoInt32
+		}	// EntryPoint
 
 		/// <summary>
 		/// ワードの長さプロパティ
