@@ -62,11 +62,11 @@ namespace EvraLix.Assembler
 			bool bHex = false;
 			bool bDeci = false;
 			bool bLabel = false;
-			bool bCloSe = false;
+			bool bClose = false;
 
 			string target = source[2];
 			StringBuilder work = new StringBuilder();
-			ArrayList arGansIn = new ArrayList();
+			ArrayList arValues = new ArrayList();
 
 			// Example: "'AB',#0010,5,LBL" yields the codes for A and B, then 16, 5 and "LBL".
 			for (int i = 0; i < target.Length; i++)
@@ -77,8 +77,8 @@ namespace EvraLix.Assembler
 					if (target[i] == '\'')
 					{
 						bString = true;
-						// bCloSe records whether the current text item has seen its closing quote.
-						bCloSe = false;
+						// bClose records whether the current text item has seen its closing quote.
+						bClose = false;
 					}
 					//16進数
 					if (target[i] == '#')
@@ -108,7 +108,7 @@ namespace EvraLix.Assembler
 						try
 						{
 							for (int j = 0; j < work.Length; j++)
-								arGansIn.Add(Characters.Get_CharCode(work[j]));
+								arValues.Add(Characters.Get_CharCode(work[j]));
 						}
 						catch (CharacterCodeNotFoundException e)
 						{
@@ -117,7 +117,7 @@ namespace EvraLix.Assembler
 						work = new StringBuilder();
 						// Text stays in string mode after its closing quote until the next comma
 						// ends it.
-						bCloSe = true;
+						bClose = true;
 					}
 					else if (target[i] == ',')// ' で閉じてない ,
 					{
@@ -141,7 +141,7 @@ namespace EvraLix.Assembler
 							throw new System.Exception("16進数が #FFFF の形式でない");
 						try
 						{
-							arGansIn.Add(int.Parse(work.ToString(), NumberStyles.HexNumber));
+							arValues.Add(int.Parse(work.ToString(), NumberStyles.HexNumber));
 							work = new StringBuilder();
 						}
 						catch
@@ -160,7 +160,7 @@ namespace EvraLix.Assembler
 						bDeci = false;
 						try
 						{
-							arGansIn.Add(int.Parse(work.ToString()));
+							arValues.Add(int.Parse(work.ToString()));
 							work = new StringBuilder();
 						}
 						catch
@@ -179,7 +179,7 @@ namespace EvraLix.Assembler
 						bLabel = false;
 						try
 						{
-							arGansIn.Add(work.ToString());
+							arValues.Add(work.ToString());
 							work = new StringBuilder();
 						}
 						catch
@@ -208,7 +208,7 @@ namespace EvraLix.Assembler
 					throw new System.Exception("対応する ' がない");
 				if (work.Length != 0)
 					throw new System.Exception("文字が空");
-				if (!bCloSe)
+				if (!bClose)
 					throw new System.Exception("構文に問題がある");
 			}
 			else if (!bString && bHex && !bDeci && !bLabel)
@@ -217,7 +217,7 @@ namespace EvraLix.Assembler
 					throw new System.Exception("16進数が #FFFF の形式でない");
 				try
 				{
-					arGansIn.Add(int.Parse(work.ToString(), NumberStyles.HexNumber));
+					arValues.Add(int.Parse(work.ToString(), NumberStyles.HexNumber));
 				}
 				catch
 				{
@@ -228,7 +228,7 @@ namespace EvraLix.Assembler
 			{
 				try
 				{
-					arGansIn.Add(int.Parse(work.ToString()));
+					arValues.Add(int.Parse(work.ToString()));
 				}
 				catch
 				{
@@ -237,13 +237,13 @@ namespace EvraLix.Assembler
 			}
 			else if (!bString && !bHex && !bDeci && bLabel)
 			{
-				arGansIn.Add(work.ToString());
+				arValues.Add(work.ToString());
 			}
 			else
 				throw new System.Exception("オペランドが不適切");
 
 			// The list keeps source order, which is the order of the emitted words.
-			list = (object[])arGansIn.ToArray(typeof(object));
+			list = (object[])arValues.ToArray(typeof(object));
 		}
 
 		public object[] ValueList

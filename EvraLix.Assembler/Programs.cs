@@ -284,7 +284,7 @@ namespace EvraLix.Assembler
 		bool main = false;
 		Instruction end = null;
 		ArrayList list = new ArrayList();
-		Hashtable labelPoor = new Hashtable();
+		Hashtable labelPool = new Hashtable();
 
 		Instruction[] inst = new Instruction[ 0 ];
 		LabelTip[] labelTip = new LabelTip[ 0 ];
@@ -416,7 +416,7 @@ namespace EvraLix.Assembler
 						// A label maps to the address of the first word this instruction produces.
 						// Hashtable.Add throws on a duplicate key, which is reported as a
 						// duplicate label.
-						labelPoor.Add( inst[ i ].Label.StrLabel, startIndex );
+						labelPool.Add( inst[ i ].Label.StrLabel, startIndex );
 					}
 					catch
 					{
@@ -574,10 +574,10 @@ namespace EvraLix.Assembler
 			{
 				// START's Adr must be a label inside this program; the START label itself then
 				// points at that same address.
-				if( labelPoor.ContainsKey( start.Address.Label_ ) )
+				if( labelPool.ContainsKey( start.Address.Label_ ) )
 				{
-					startPosition = (int)( labelPoor[ start.Address.Label_ ] );
-					labelPoor.Add( start.Label.StrLabel, labelPoor[ start.Address.Label_ ] );
+					startPosition = (int)( labelPool[ start.Address.Label_ ] );
+					labelPool.Add( start.Label.StrLabel, labelPool[ start.Address.Label_ ] );
 				}
 				else
 				{
@@ -604,9 +604,9 @@ namespace EvraLix.Assembler
 					FindLabel fl = (FindLabel)( list[ i ] );
 					// Labels not found here stay FindLabel for Programs to resolve across
 					// programs.
-					if( labelPoor.ContainsKey( fl.Label ) )
+					if( labelPool.ContainsKey( fl.Label ) )
 					{ 
-						WordAddress word = new WordAddress( (int)( labelPoor[ fl.Label ] ), fl.Line );
+						WordAddress word = new WordAddress( (int)( labelPool[ fl.Label ] ), fl.Line );
 						list.RemoveAt( i );
 						list.Insert( i, word );
 					}

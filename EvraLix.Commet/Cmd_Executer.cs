@@ -491,7 +491,7 @@ namespace EvraLix.Commet
 			int sv = mv + arg;
 			commet.PR += 2;
 
-			bool frag = false;
+			bool flag = false;
 
 			BitArray data = new BitArray(15);
 			for(int i = 0 ; i<ba.Length-1 ; i++)
@@ -500,7 +500,7 @@ namespace EvraLix.Commet
 			// OF ends up as the last bit pushed out of bit 14, and a count of 0 leaves it false.
 			// For example 0x4000 shifted by 1 sets OF and keeps the sign.
 			for(int i = 0 ; i<sv ; i++)
-				frag = Sift_Left(data);
+				flag = Shift_Left(data);
 
 			for(int i=0 ; i<ba.Length-1 ; i++)
 				ba[i] = data[i];
@@ -512,7 +512,7 @@ namespace EvraLix.Commet
 			if(commet.GR[gr][15])
 				commet.Sign = true;
 
-			commet.OF = frag;
+			commet.OF = flag;
 
 		}
 
@@ -526,7 +526,7 @@ namespace EvraLix.Commet
 			int sv = mv + arg;
 			commet.PR += 2;
 
-			bool frag = false;
+			bool flag = false;
 
 			BitArray data = new BitArray(ba.Length-1);
 			for(int i = 0 ; i<ba.Length-1 ; i++)
@@ -535,7 +535,7 @@ namespace EvraLix.Commet
 			// Each step fills bit 14 with the sign bit, so a negative value stays negative. OF is
 			// the last bit pushed out of bit 0.
 			for(int i = 0 ; i<sv ; i++)
-				frag = Sift_Right(data, ba[ba.Length-1]);
+				flag = Shift_Right(data, ba[ba.Length-1]);
 
 			for(int i=0 ; i<ba.Length-1 ; i++)
 				ba[i] = data[i];
@@ -547,7 +547,7 @@ namespace EvraLix.Commet
 			if(commet.GR[gr][15])
 				commet.Sign = true;
 
-			commet.OF = frag;
+			commet.OF = flag;
 		}
 
 
@@ -561,11 +561,11 @@ namespace EvraLix.Commet
 			int sv = mv + arg;
 			commet.PR += 2;
 
-			bool frag = false;
+			bool flag = false;
 
 			// The logical shifts move all 16 bits, and the vacated bits are filled with 0.
 			for(int i = 0 ; i<sv ; i++)
-				frag = Sift_Left(ba);
+				flag = Shift_Left(ba);
 
 			commet.GR[gr] = new WordSimple(ba);
 
@@ -574,7 +574,7 @@ namespace EvraLix.Commet
 			if(commet.GR[gr][15])
 				commet.Sign = true;
 
-			commet.OF = frag;
+			commet.OF = flag;
 
 		}
 
@@ -588,10 +588,10 @@ namespace EvraLix.Commet
 			int sv = mv + arg;
 			commet.PR += 2;
 
-			bool frag = false;
+			bool flag = false;
 
 			for(int i = 0 ; i<sv ; i++)
-				frag = Sift_Right(ba, false);
+				flag = Shift_Right(ba, false);
 
 			commet.GR[gr] = new WordSimple(ba);
 
@@ -600,7 +600,7 @@ namespace EvraLix.Commet
 			if(commet.GR[gr][15])
 				commet.Sign = true;
 
-			commet.OF = frag;
+			commet.OF = flag;
 		}
 
 		/// <summary>
@@ -859,11 +859,11 @@ namespace EvraLix.Commet
 		/// Shifts toward bit 0 and returns the bit that drops off bit 0. The vacated top bit gets
 		/// padding.
 		/// </summary>
-		bool Sift_Right(BitArray target, bool padding)
+		bool Shift_Right(BitArray target, bool padding)
 		{
 			// Through a temporary copy, each bit is read before it is overwritten.
 			BitArray target_over = new BitArray(target.Length);
-			bool frag = target[0];
+			bool flag = target[0];
 
 			for(int i = 0 ; i<target_over.Length - 1 ; i++)
 				target_over[i] = target[i+1];
@@ -871,16 +871,16 @@ namespace EvraLix.Commet
 			for(int i = 0 ; i<target.Length ; i++)
 				target[i] = target_over[i];
 
-			return frag;
+			return flag;
 		}
 
 		/// <summary>
 		/// Shifts toward the top bit, returns the bit that drops off the top and puts 0 into bit 0.
 		/// </summary>
-		bool Sift_Left(BitArray target)
+		bool Shift_Left(BitArray target)
 		{
 			BitArray target_over = new BitArray(target.Length);
-			bool frag = target[target.Length - 1];
+			bool flag = target[target.Length - 1];
 
 			for(int i = 1 ; i<target_over.Length ; i++)
 				target_over[i] = target[i - 1];
@@ -888,7 +888,7 @@ namespace EvraLix.Commet
 			for(int i = 0 ; i<target.Length ; i++)
 				target[i] = target_over[i];
 
-			return frag;
+			return flag;
 		}
 		#endregion
 

@@ -167,7 +167,7 @@ namespace EvraLix.Commet
 			}
 		}
 
-		public bool CanForeword()
+		public bool CanForward()
 		{
 			return !bEnd;
 		}

@@ -15,6 +15,6 @@ namespace EvraLix.Commet {
         /// </summary>
         void Next_Instruction();
         void Go_Last_Instruction();
-        bool CanForeword();
+        bool CanForward();
     }
 }

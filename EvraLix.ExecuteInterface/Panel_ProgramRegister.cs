@@ -32,10 +32,10 @@ namespace EvraLix.ExecuteInterface
         #region Member Methods(public)
 
         // Update panel
-        public void Update(int stackPt)
+        public void Update(int pr)
         {          
 		  // Shows the value in plain decimal; unlike the stack pointer panel, no offset is added.
-		  lPR.Text = stackPt.ToString("D");
+		  lPR.Text = pr.ToString("D");
         }
         #endregion
     }

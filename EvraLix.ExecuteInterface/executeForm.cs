@@ -394,8 +394,8 @@ namespace EvraLix.ExecuteInterface
 			commet = new Commet.Commet();
 			commet.Load_Program(words,start);
 			this.Update_State();
-			this.btnNext.Enabled=commet.CanForeword();
-			this.btnEnd.Enabled=commet.CanForeword();
+			this.btnNext.Enabled=commet.CanForward();
+			this.btnEnd.Enabled=commet.CanForward();
 		}
 
 		private void btnClose_Click(object sender, System.EventArgs e)
@@ -414,8 +414,8 @@ namespace EvraLix.ExecuteInterface
 			{
 				this.commet.Next_Instruction();
 				this.Update_State();
-				this.btnNext.Enabled=commet.CanForeword();
-				this.btnEnd.Enabled=commet.CanForeword();
+				this.btnNext.Enabled=commet.CanForward();
+				this.btnEnd.Enabled=commet.CanForward();
 			}
 			catch(IndexOutOfRangeException)
 			{
@@ -452,8 +452,8 @@ namespace EvraLix.ExecuteInterface
 			{
 				this.commet.Go_Last_Instruction();
 				this.Update_State();
-				this.btnNext.Enabled=commet.CanForeword();
-				this.btnEnd.Enabled=commet.CanForeword();
+				this.btnNext.Enabled=commet.CanForward();
+				this.btnEnd.Enabled=commet.CanForward();
 			}
 			catch(IndexOutOfRangeException)
 			{

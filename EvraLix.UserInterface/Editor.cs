@@ -301,7 +301,7 @@ namespace EvraLix.UserInterface
             this.miRedo.Index = 1;
             this.miRedo.Shortcut = System.Windows.Forms.Shortcut.CtrlY;
             this.miRedo.Text = "やり直す";
-            this.miRedo.Click += new System.EventHandler(this.miDo_Click);
+            this.miRedo.Click += new System.EventHandler(this.miRedo_Click);
             this.menuItem6.Index = 2;
             this.menuItem6.Text = "-";
             this.miCut.Index = 3;
@@ -732,7 +732,7 @@ namespace EvraLix.UserInterface
 			}
 		}
 
-		private void miDo_Click(object sender, System.EventArgs e)
+		private void miRedo_Click(object sender, System.EventArgs e)
 		{
 			Edit_Tab tab = (Edit_Tab)this.tabParent.SelectedTab;
 			if(tab != null && tab.CanRollFored)

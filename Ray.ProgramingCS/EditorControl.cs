@@ -29,7 +29,7 @@ namespace Ray.ProgramingCS
 		private   int				editPos			= 0;						// 編集箇所
 
 		private VScrollBar			vs				= new VScrollBar();			// 垂直スクロールバー
-		private bool				bDrug			= false;					// マウスのドラッグ
+		private bool				bDrag			= false;					// マウスのドラッグ
 		private int					start			= -1;						// ドラッグ始まり
 		private int					end				= -1;						// ドラッグ終わり
 		private Rectangle[]			selectedRectangles	= null;					// ドラッグで選択されているテキストの矩形
@@ -633,9 +633,9 @@ namespace Ray.ProgramingCS
 					int last		= Math.Max(start, end);
 					Point ptBegin	= Get_XY(full);
 					Point ptEnd		= Get_XY(last);
-					// Holds the row count spanned by the selection, not an X difference. For
-					// example a selection from row 2 to row 4 draws three bands.
-					int diffX		= ptEnd.Y - ptBegin.Y;
+					// The rows the selection spans after its first: for example a selection from
+					// row 2 to row 4 draws three bands.
+					int diffY		= ptEnd.Y - ptBegin.Y;
 
 					ptBegin			= new Point(ptBegin.X*fontWidth,ptBegin.Y*fontHeight);
 					ptEnd			= new Point(ptEnd.X*fontWidth,ptEnd.Y*fontHeight);
@@ -643,7 +643,7 @@ namespace Ray.ProgramingCS
 					int initX		= 0;
 					int finalX		= 0;
 
-					for(int i = 0;i <= diffX;i++)
+					for(int i = 0;i <= diffY;i++)
 					{
 						if(i==0)
 						{
@@ -653,7 +653,7 @@ namespace Ray.ProgramingCS
 						{
 							initX	= 0;
 						}
-						if(i==diffX)
+						if(i==diffY)
 						{
 							finalX	= ptEnd.X - initX;
 						}
@@ -835,7 +835,7 @@ namespace Ray.ProgramingCS
 					}
 					else 
 					{
-						bDrug = false;
+						bDrag = false;
 						start = end = editPos;
 					}
 
@@ -881,7 +881,7 @@ namespace Ray.ProgramingCS
 					{
 						bFlag	= true;
 					}
-					bDrug	= false;
+					bDrag	= false;
 					start	= end = editPos;
 					int j2 = 0;
 					Get_Column(ref j2);
@@ -910,10 +910,10 @@ namespace Ray.ProgramingCS
 					}
 					break;
 				case	Keys.Right	| Keys.Shift:
-					if(!bDrug)
+					if(!bDrag)
 					{
 						start = end	= editPos;
-						bDrug		= true;
+						bDrag		= true;
 					}
 					int j3 = 0;
 					Get_Column(ref j3);
@@ -952,7 +952,7 @@ namespace Ray.ProgramingCS
 					{
 						bFlag	= true;
 					}
-					bDrug	= false;
+					bDrag	= false;
 					start	= end = editPos;
 					int j4 = 0;
 					Get_Column(ref j4);
@@ -975,10 +975,10 @@ namespace Ray.ProgramingCS
 						fontHeight);
 					break;
 				case	Keys.Left	| Keys.Shift:
-					if(!bDrug)
+					if(!bDrag)
 					{
 						start = end	= editPos;
-						bDrug		= true;
+						bDrag		= true;
 					}
 					
 					int j5 = 0;
@@ -1005,7 +1005,7 @@ namespace Ray.ProgramingCS
 					{
 						bFlag	= true;
 					}
-					bDrug	= false;
+					bDrag	= false;
 					start	= end = editPos;
 					ptBegin	= Get_XY(editPos);
 					ptBegin	= new Point(ptBegin.X,ptBegin.Y);
@@ -1034,9 +1034,9 @@ namespace Ray.ProgramingCS
 						FontHeight*2);
 					break;
 				case	Keys.Up		| Keys.Shift:
-					if(!bDrug)
+					if(!bDrag)
 					{
-						bDrug		= true;
+						bDrag		= true;
 					}
 					// Shift+Up and Shift+Down extend the selection as a mouse drag one row from
 					// the caret. They take effect only if the caret position stays in step with
@@ -1049,7 +1049,7 @@ namespace Ray.ProgramingCS
 					{
 						bFlag	= true;
 					}
-					bDrug	= false;
+					bDrag	= false;
 					start	= end = editPos;
 					ptBegin	= Get_XY(editPos);
 					ptBegin	= new Point(ptBegin.X,ptBegin.Y - vs.Value);
@@ -1083,9 +1083,9 @@ namespace Ray.ProgramingCS
 						FontHeight*2);
 					break;
 				case	Keys.Down	| Keys.Shift:
-					if(!bDrug)
+					if(!bDrag)
 					{
-						bDrug		= true;
+						bDrag		= true;
 					}
 					MouseEventArgs mp3	= new MouseEventArgs(MouseButtons.Left,1,caret.Position.X,caret.Position.Y+fontHeight,0);
 					Editor_Control_MouseMove(this,mp3);
@@ -1099,7 +1099,7 @@ namespace Ray.ProgramingCS
 					}
 					else 
 					{
-						bDrug = false;
+						bDrag = false;
 						start = end = editPos;
 					}
 					try
@@ -1147,7 +1147,7 @@ namespace Ray.ProgramingCS
 					}
 					else 
 					{
-						bDrug = false;
+						bDrag = false;
 						start = end = editPos;
 					}
 					if(start != end)
@@ -1175,7 +1175,7 @@ namespace Ray.ProgramingCS
 					{
 						bFlag	= true;
 					}
-					bDrug	= false;
+					bDrag	= false;
 					start	= end = editPos;
 					str.Insert(editPos,"\t");
 					editPos		++;
@@ -1192,7 +1192,7 @@ namespace Ray.ProgramingCS
 					{
 						bFlag	= true;
 					}
-					bDrug	= false;
+					bDrag	= false;
 					start	= end = editPos;
 					break;
 				default		:
@@ -1201,7 +1201,7 @@ namespace Ray.ProgramingCS
 					if(start!=end && e.Modifiers != Keys.Control)
 					{
 						bFlag	= true;
-						bDrug	= false;
+						bDrag	= false;
 						start	= end = editPos;
 					}
 					else
@@ -1250,17 +1250,17 @@ namespace Ray.ProgramingCS
 						// Finds the offset within the line of its last character, not counting its
 						// line break. When typing after it, only one cell needs a repaint;
 						// otherwise the rest of the line is repainted.
-						int benriSosu	= Texts[point.Y].Length-1;
+						int lastOffset	= Texts[point.Y].Length-1;
 						if(Texts[point.Y].Length - 1 >= 0 && Texts[point.Y][Texts[point.Y].Length - 1] == '\n' )
 						{
-							benriSosu--;
+							lastOffset--;
 						}
 						if(Texts[point.Y].Length - 2 >= 0 && Texts[point.Y][Texts[point.Y].Length - 2] == '\r' )
 						{
-							benriSosu--;
+							lastOffset--;
 						}
 						int lineStart	= this.Text.LastIndexOf('\n', Math.Max(editPos - 1, 0)) + 1;
-						if(benriSosu < editPos - lineStart)
+						if(lastOffset < editPos - lineStart)
 						{
 							rect	= new Rectangle((point.X+2)*fontWidth,(point.Y-vs.Value)*fontHeight,fontWidth,fontHeight);
 						}
@@ -1383,24 +1383,24 @@ namespace Ray.ProgramingCS
 			if(e.Button == MouseButtons.Left)
 			{
 				Console.WriteLine("Left");
-				Console.WriteLine(this.start + " * " + this.end + " = " + this.bDrug);
+				Console.WriteLine(this.start + " * " + this.end + " = " + this.bDrag);
 				// A plain click starts a possible drag at editPos. The following MouseMove calls
 				// set end and so grow the selection from start.
-				if(this.start == this.end && !this.bDrug)
+				if(this.start == this.end && !this.bDrag)
 				{
 					Console.WriteLine("if");
 					Point pt		= Get_XY(editPos);
 					pt		= new Point(pt.X,pt.Y-vs.Value);
 					Rectangle rect	= new System.Drawing.Rectangle(0,pt.Y*fontHeight,fontWidth,fontHeight);
 					start = end = editPos;
-					bDrug	= true;
+					bDrag	= true;
 					this.Invalidate(rect);
 				}
 				else
 				{
 					Console.WriteLine("else");
 					start = end = editPos;
-					bDrug	= true;
+					bDrag	= true;
 					this.Invalidate();
 				}
 			}
@@ -1411,7 +1411,7 @@ namespace Ray.ProgramingCS
 				if(SelectedRectangles == null || (IsInsideSelected(new Point(e.X,e.Y))==false))
 				{
 					start	= end	= editPos;
-					bDrug	= false;
+					bDrag	= false;
 					this.Invalidate();
 				}
 			}
@@ -1422,7 +1422,7 @@ namespace Ray.ProgramingCS
 		{
 			// Uses the same column and row mapping as MouseDown, with the point clamped to the
 			// control's area. Only end moves, and the caret follows it.
-			if(bDrug)
+			if(bDrag)
 			{
 				int oldEnd		= this.end;
 				int i = 0,j=0;
@@ -1549,9 +1549,9 @@ namespace Ray.ProgramingCS
 
 			if(e.Button == MouseButtons.Left)
 			{
-				if(bDrug == false)
+				if(bDrag == false)
 				{
-					bDrug	= false;
+					bDrag	= false;
 					start = end = editPos;
 				}
 			}

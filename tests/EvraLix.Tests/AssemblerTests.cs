@@ -19,7 +19,7 @@ namespace EvraLix.Tests
 			Assert.Empty(asm.ExcepCollection);
 			Commet.Commet commet = new Commet.Commet();
 			commet.Load_Program(asm.Words, asm.MainStart);
-			for(int step = 0; commet.CanForeword(); step++)
+			for(int step = 0; commet.CanForward(); step++)
 			{
 				Assert.True(step < 1000, "the program does not stop");
 				commet.Next_Instruction();
