@@ -4,6 +4,7 @@ using System.Runtime ;
 using System.Text ;
 using System.Windows.Forms;
 using EvraLix.Assembler;	// for Word
+using EvraLix.Commet;
 using Label = System.Windows.Forms.Label;
 
 namespace EvraLix.ExecuteInterface
@@ -86,7 +87,7 @@ namespace EvraLix.ExecuteInterface
 			  for(int i = line ; i < insts.Length ;i ++)
 			  {
 				    sb.Append(string.Format("{0,-5}\t{1}\t{2}\r\n",  
-				                                                    ( i + 65535 - 200 ) ,
+				                                                    ( i + 65535 - Memory_Administrator.STACK_LENGTH ) ,
 				                                                    insts[i].GetBinaryValue(),
 				                                                    insts[i].GetHexValue()
 				                           )

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using EvraLix.Commet;
 
 namespace EvraLix.ExecuteInterface
 {
@@ -37,9 +38,9 @@ namespace EvraLix.ExecuteInterface
         // Update panel
         public void Update(int stackPt)
         {          
-		  // Shown as stackPt + 65335, matching the address column of the stack panel, so both
-		  // display the same number for a position.
-		  lStack.Text = ( stackPt + 65535 - 200 ).ToString("D" ) ;
+		  // Shown as stackPt + 65535 - STACK_LENGTH, matching the address column of the stack
+		  // panel, so both display the same number for a position.
+		  lStack.Text = ( stackPt + 65535 - Memory_Administrator.STACK_LENGTH ).ToString("D" ) ;
 		}
         #endregion
     }

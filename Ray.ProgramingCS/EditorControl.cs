@@ -691,13 +691,12 @@ namespace Ray.ProgramingCS
 				}
 				for(int i = fontWidth;i < this.Width;i+=fontWidth)
 				{
-					// The 10th and 17th columns get the thick pen, matching firstLine and
-					// secondLine used for tab stops.
-					if(count == 10)
+					// The firstLine and secondLine columns, the tab stops, get the thick pen.
+					if(count == firstLine)
 					{
 						g.DrawLine(this.penSplit,i,0,i,this.Height);
 					}
-					else if(count == 17)
+					else if(count == secondLine)
 					{
 						g.DrawLine(this.penSplit,i,0,i,this.Height);
 					}
