@@ -137,15 +137,13 @@ namespace EvraLix.Assembler
 				// below picks up.
 				Instructions insts = new Instructions(rows);
 
-				Instruction[] insts1 = insts.Insts;
-
 				if (Exception_Collection.Get().Count != 0)
 				{
 					Show_Err();
 					return false;
 				}
 
-				ps = new Programs(insts1);
+				ps = new Programs(insts.Insts);
 
 				if (Exception_Collection.Get().Count != 0)
 				{

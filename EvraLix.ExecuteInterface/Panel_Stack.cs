@@ -282,7 +282,7 @@ namespace EvraLix.ExecuteInterface
 					// shown.
 					g.FillRectangle(Brushes.LightCyan,0,Font_Height * i + offset * Font_Height,this.Width,Font_Height);
 				}
-				g.DrawString(Strs[i],this.Font,br,0,(float)(Font_Height * i + offset * Font_Height)) ;			
+				g.DrawString(Strs[i],this.Font,br,0,Font_Height * i + offset * Font_Height) ;			
 			}
 
 		// restore the initialized state

@@ -489,24 +489,20 @@ namespace EvraLix.ExecuteInterface
 
 			// The three labels are laid out left to right as overflow, sign and zero, at x = 8, 32
 			// and 56.
-			Label l1 =  lOverflow,
-				  l2 =  lSign,
-				  l3 =  lZero;
-			Control control = this;
-			(l3).Parent		= control;
-			(l1).Parent		= l2.Parent	= control;
-			(l1).Size		= (l2).Size	= (l3).Size	= new System.Drawing.Size(24,24);
-			(l1).BackColor	= (l2).BackColor= (l3).BackColor=Color.White;
-			(l1).TextAlign	= (l2).TextAlign= (l3).TextAlign= System.Drawing.ContentAlignment.MiddleCenter;
-			(l1).BorderStyle= (l2).BorderStyle= (l3).BorderStyle = BorderStyle.FixedSingle;
-			(l1).Font		= (l2).Font		= (l3).Font	= new Font("Tahoma",9.0f);
-			(l1).Text		= (l2).Text		= (l3).Text	= "0";
-			(l1).Location	= new System.Drawing.Point(8,16);
-			tip.SetToolTip(l1,"オーバーフローフラグ");
-			(l2).Location	= new System.Drawing.Point(32,16);
-			tip.SetToolTip(l2,"サイン（符号）フラグ");
-			(l3).Location	= new System.Drawing.Point(56,16);
-			tip.SetToolTip(l3,"ゼロフラグ");
+			lZero.Parent		= this;
+			lOverflow.Parent	= lSign.Parent	= this;
+			lOverflow.Size		= lSign.Size	= lZero.Size	= new System.Drawing.Size(24,24);
+			lOverflow.BackColor	= lSign.BackColor	= lZero.BackColor	= Color.White;
+			lOverflow.TextAlign	= lSign.TextAlign	= lZero.TextAlign	= System.Drawing.ContentAlignment.MiddleCenter;
+			lOverflow.BorderStyle	= lSign.BorderStyle	= lZero.BorderStyle	= BorderStyle.FixedSingle;
+			lOverflow.Font		= lSign.Font	= lZero.Font	= new Font("Tahoma",9.0f);
+			lOverflow.Text		= lSign.Text	= lZero.Text	= "0";
+			lOverflow.Location	= new System.Drawing.Point(8,16);
+			tip.SetToolTip(lOverflow,"オーバーフローフラグ");
+			lSign.Location		= new System.Drawing.Point(32,16);
+			tip.SetToolTip(lSign,"サイン（符号）フラグ");
+			lZero.Location		= new System.Drawing.Point(56,16);
+			tip.SetToolTip(lZero,"ゼロフラグ");
 		}
 		/// <summary>
 		/// Each flag is shown as the text "1" or "0"; the Flag_ properties read these labels back,

@@ -289,7 +289,7 @@ namespace Ray.ProgramingCS
 			vs2.Maximum		= vs.Maximum;
 			vs2.Value		= vs.Value;
 
-			return new Text_State((string)this.Text.Clone(),start,end,editPos,vs2);
+			return new Text_State(this.Text,start,end,editPos,vs2);
 		}
 
 		/// <summary>
@@ -811,7 +811,7 @@ namespace Ray.ProgramingCS
 			vs2.Maximum		= this.vs.Maximum;
 			vs2.Value		= this.vs.Value;
 
-			Text_State ss	= new Text_State((string)this.Text.Clone(),start,end,editPos,vs2);
+			Text_State ss	= new Text_State(this.Text,start,end,editPos,vs2);
 
 
 			/*	e.Modifiers は常に KeyDownの時、None(拡張キー押されない) */
